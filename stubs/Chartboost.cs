@@ -39,7 +39,7 @@ namespace ChartboostSDK
         public static void cacheInterstitial(CBLocation location)
         {
             cached = fill;
-            Player.Print("Chartboost interstitial " + location + (fill ? ": cached" : ": no ad found"));
+            Player.Print("Chartboost interstitial " + location + (fill ? ": cached" : ": no fill"));
             if (cached)
             {
                 didCacheInterstitial?.Invoke(location);

@@ -26,7 +26,7 @@ namespace StartApp
         public static void loadAd(AdEventListener listener = null)
         {
             loaded = fill;
-            Player.Print(loaded ? "StartApp ad loaded" : "StartApp no ad");
+            Player.Print(loaded ? "StartApp ad: loaded" : "StartApp ad: no fill");
             if (listener != null && loaded)
             {
                 listener.onReceiveAd();
@@ -42,7 +42,7 @@ namespace StartApp
         /// </summary>
         public static bool showAd()
         {
-            Player.Print(loaded ? "StartApp ad shown" : "StartApp no ad to show");
+            Player.Print(loaded ? "StartApp ad: shown" : "StartApp ad: no ad to show");
             bool shown = loaded;
             loaded = false;
             return shown;
