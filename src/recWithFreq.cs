@@ -118,8 +118,8 @@ public class recWithFreq : MonoBehaviour
             avgFreq = 0f;
             frequency = 0f;
             float average = 0;
-            // Band i takes 2^(i+1) samples (2, 4, ... 128), but band 7 is forced to 2, giving 254
-            // in all, within the 512 samples.
+            // Band i takes the next 2^(i+1) samples (2, 4, ... 128), but band 7 is forced to 2,
+            // giving 256 in all, within the 512 samples.
             int sampleCount = (int)Mathf.Pow(2, i) * 2;
 
             if (i == 7)
@@ -127,7 +127,7 @@ public class recWithFreq : MonoBehaviour
             for (int j = 0; j < sampleCount; j++)
             {
 
-                average += _samples[sampleCount] * (count + 1);
+                average += _samples[count] * (count + 1);
                 count += 1;
 
             }

@@ -272,6 +272,17 @@ public class JobTests
     }
 
     [Fact]
+    public void AToneLandsInItsOwnFrequencyBand()
+    {
+        Open("Play Game");
+        // 1 kHz is bin 23 of the 512, in band 3 (bins 14 to 29), between the power-of-two bins.
+        Microphone.Feed(Sound(i => 0.5 * Math.Sin(2 * Math.PI * 1000 * i / 44100), 0.5f), 44100);
+        Player.Run(0.2f);
+        Assert.Equal(recWithFreq._freqBands.Max(), recWithFreq._freqBands[3]);
+        Assert.InRange(recWithFreq.frequency, 1f, 1.5f);
+    }
+
+    [Fact]
     public void TheFirstStartOfARunShowsAnAdOnceAfterWaitingForChartboost()
     {
         FieldInfo firstAdCounter = typeof(LoadsAds).GetField("firstAdCounter", BindingFlags.Static | BindingFlags.NonPublic);
