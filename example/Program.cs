@@ -29,7 +29,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Selects the button and calls its handler, as a Unity button does, then runs one frame.
+    /// Runs one frame in which the button is selected and its handler called, as a Unity button does.
     /// </summary>
     public static bool Click(string name)
     {
@@ -37,9 +37,11 @@ public static class Scenes
         {
             return false;
         }
-        EventSystem.current.SetSelectedGameObject(GameObject.Find(name));
-        onClick();
-        Player.Run(Time.deltaTime);
+        Player.Run(Time.deltaTime, () =>
+        {
+            EventSystem.current.SetSelectedGameObject(GameObject.Find(name));
+            onClick();
+        });
         return true;
     }
 

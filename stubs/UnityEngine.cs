@@ -23,7 +23,11 @@ namespace UnityEngine
         internal static string levelToLoad;
         static readonly List<(MonoBehaviour owner, IEnumerator routine, float resumeAt)> coroutines = new List<(MonoBehaviour, IEnumerator, float)>();
 
-        public static void Run(float seconds)
+        /// <summary>
+        /// Runs the game clock that long. input, such as a click, is handled in the first frame after
+        /// its Starts, as the player handles input.
+        /// </summary>
+        public static void Run(float seconds, Action input = null)
         {
             for (int frames = (int)Math.Round(seconds * 60); frames > 0 && !quit; frames--)
             {
@@ -36,6 +40,8 @@ namespace UnityEngine
                     behaviour.started = true;
                     Call(behaviour, "Start");
                 }
+                input?.Invoke();
+                input = null;
                 foreach (MonoBehaviour behaviour in behaviours)
                 {
                     Call(behaviour, "Update");
