@@ -21,7 +21,7 @@ namespace UnityEngine
         public static bool quit;
         internal static int frameCount;
         internal static string levelToLoad;
-        static readonly List<(MonoBehaviour owner, IEnumerator routine, float resumeAt)> coroutines = new List<(MonoBehaviour, IEnumerator, float)>();
+        static readonly List<(IEnumerator routine, float resumeAt)> coroutines = new List<(IEnumerator, float)>();
 
         /// <summary>
         /// Runs the game clock that long. input, such as a click, is handled in the first frame after
@@ -50,7 +50,7 @@ namespace UnityEngine
                 {
                     if (Time.time >= coroutine.resumeAt && coroutines.Remove(coroutine))
                     {
-                        Step(coroutine.owner, coroutine.routine);
+                        Step(coroutine.routine);
                     }
                 }
                 Input.keyUp = null;
@@ -89,13 +89,13 @@ namespace UnityEngine
             return method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
-        internal static void Step(MonoBehaviour owner, IEnumerator routine)
+        internal static void Step(IEnumerator routine)
         {
             if (routine.MoveNext())
             {
                 // yield null waits for the next frame.
                 float wait = routine.Current is WaitForSeconds delay ? delay.seconds : Time.deltaTime / 2;
-                coroutines.Add((owner, routine, Time.time + wait));
+                coroutines.Add((routine, Time.time + wait));
             }
         }
     }
@@ -213,7 +213,7 @@ namespace UnityEngine
         /// </summary>
         public void StartCoroutine(IEnumerator routine)
         {
-            Player.Step(this, routine);
+            Player.Step(routine);
         }
 
         public void StartCoroutine(string methodName)
