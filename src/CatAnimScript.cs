@@ -76,6 +76,8 @@ public class CatAnimScript : MonoBehaviour {
     public void PlayCatAnimation()
     {
         showMyAd();
+        // btnLand turns the Animator off; the next press, or the cat talking, turns it back on.
+        animator.enabled = true;
         // Must be called from a button click. With no selected object this throws after the ad
         // counter has already advanced.
         switch (EventSystem.current.currentSelectedGameObject.name)
@@ -252,7 +254,7 @@ public class CatAnimScript : MonoBehaviour {
     /// </summary>
     public static void PlaySpeaking()
     {
-       
+        animator.enabled = true;
         animator.Play("Talk Turtle");
     }
     public static void PlayIdle()

@@ -247,6 +247,10 @@ public class LoadsAds : MonoBehaviour
         {
             id = FaceBookPlc_Mid;
         }
+        if (FaceBookInter != null)
+        {
+            FaceBookInter.Dispose();
+        }
          // Create the interstitial unit with a placement ID (generate your own on the Facebook app settings).
         // Use different ID for each ad placement in your app.
         FaceBookInter = new InterstitialAd(id);

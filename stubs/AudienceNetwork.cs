@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public class InterstitialAd
+    public class InterstitialAd : IDisposable
     {
         /// <summary>
         /// Stand-in only: whether the network has an ad to give.
@@ -54,6 +54,14 @@ namespace AudienceNetwork
             loaded = false;
             InterstitialAdWillLogImpression?.Invoke();
             return true;
+        }
+
+        /// <summary>
+        /// Releases the ad: it no longer shows.
+        /// </summary>
+        public void Dispose()
+        {
+            loaded = false;
         }
     }
 }

@@ -296,9 +296,15 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        /// <summary>
+        /// A disabled Animator plays nothing.
+        /// </summary>
         public void Play(string stateName)
         {
-            Print("play " + stateName);
+            if (enabled)
+            {
+                Print("play " + stateName);
+            }
         }
 
         public void Play(string stateName, int layer, float normalizedTime)

@@ -137,6 +137,17 @@ public class JobTests
     }
 
     [Fact]
+    public void AfterLandingTheNextPressOrTalkPlaysOnTheAnimator()
+    {
+        Open("Play Game");
+        Click("btnLand", "btnRoll");
+        Assert.True(Saw("Cat Animator play Rolling Cat"));
+        Click("btnLand");
+        CatAnimScript.PlaySpeaking();
+        Assert.True(Saw("Cat Animator play Talk Turtle"));
+    }
+
+    [Fact]
     public void HittingTheCatGivesOuchOrDizzyParticlesThatStop()
     {
         Open("Play Game");
