@@ -147,6 +147,8 @@ public class LoadsAds : MonoBehaviour
     public void ShowChartBoost()
     {
         ChartboostSDK.Chartboost.showInterstitial(ChartboostSDK.CBLocation.Default);
+        // Cleared after showing, as for the other networks, so a later failed cache falls to StartApp.
+        isLoadedChartboost = false;
     }
     /// <summary>
     /// ShowAd

@@ -347,10 +347,10 @@ public class JobTests
         Click("btnShowAd", "btnShowAd", "btnShowAd");
         Assert.Equal(new[] { "Facebook", "AirPush", "Chartboost" }, Player.output.Where(ShowAttempt).Select(line => line.Split(' ')[0]));
 
-        InterstitialAd.fill = Chartboost.fill = AirPushAdHelper.fill = false;
-        Open("Play Game");
+        Chartboost.fill = false;
+        Click("loadChart");
         Player.output.Clear();
-        Monotization.ShowAds();
+        Click("btnShowAd");
         Assert.Equal(new[] { "StartApp ad: shown" }, Player.output.Where(ShowAttempt));
     }
 
