@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public class InterstitialAd : IDisposable
+    public class InterstitialAd
     {
         /// <summary>
         /// Stand-in only: whether the network has an ad to give.
