@@ -87,7 +87,7 @@ public class CatAnimScript : MonoBehaviour {
                 // Layer -1 with normalized time 0 restarts the state from its start, so repeated
                 // taps replay it.
                 animator.Play("Rolling Cat", -1, 0.0f);
-                StartCoroutine(WaitFor2Seconds("playRollOff",0.9f));
+                StartCoroutine(ActAfterDelay("playRollOff",0.9f));
                 break;
             case "btnSleep":
                 animator.Play("Sleep Cat");
@@ -114,7 +114,7 @@ public class CatAnimScript : MonoBehaviour {
             case "btnRollOnFoot":
                 snoringSound.Stop();
                 animator.Play("WAIT04");
-                StartCoroutine(WaitFor2Seconds("playRollOff", 0.9f));
+                StartCoroutine(ActAfterDelay("playRollOff", 0.9f));
                 break;
             case "btnLand":
                 // Turns the Animator off so the legacy Animation component can drive the transform
@@ -126,7 +126,7 @@ public class CatAnimScript : MonoBehaviour {
             case "btnFlipMe":
                 snoringSound.Stop();
                 animator.Play("Flip Me");
-                StartCoroutine(WaitFor2Seconds("playFlipping", 2.0f));
+                StartCoroutine(ActAfterDelay("playFlipping", 2.0f));
                 break;
             case "btnSprintSlide":
                 snoringSound.Stop();
@@ -135,29 +135,29 @@ public class CatAnimScript : MonoBehaviour {
             case "btnLibrary":
                 // The room swap runs 1.1 s after the transition animation starts.
                 anim.Play();
-                StartCoroutine(WaitFor2Seconds("goToLibrary", 1.1f));
+                StartCoroutine(ActAfterDelay("goToLibrary", 1.1f));
                 break;
             case "btnToilet":
                 anim.Play();
                 animator.Play("Idle Cat");
                 snoringSound.Stop();
-                StartCoroutine(WaitFor2Seconds("goToToilet", 1.1f));
+                StartCoroutine(ActAfterDelay("goToToilet", 1.1f));
                 break;
             case "btnPlaying":
                 snoringSound.Stop();
                 anim.Play();
-                StartCoroutine(WaitFor2Seconds("goToPlaying", 1.1f));
+                StartCoroutine(ActAfterDelay("goToPlaying", 1.1f));
                 break;
             case "btnGym":
                 snoringSound.Stop();
                 anim.Play();
-                StartCoroutine(WaitFor2Seconds("goToGym", 1.1f));
+                StartCoroutine(ActAfterDelay("goToGym", 1.1f));
                 break;
             case "btnHome":
                 snoringSound.Stop();
                 mainPanel.SetActive(false);
                 anim.Play();
-                StartCoroutine(WaitFor2Seconds("goToHome", 1.1f));
+                StartCoroutine(ActAfterDelay("goToHome", 1.1f));
                 break;
 
         }
@@ -165,9 +165,9 @@ public class CatAnimScript : MonoBehaviour {
     }
      
      /// <summary>
-     /// Waits waitTime, not a fixed 2 s, then acts on methodType. An unmatched string only waits.
+     /// Waits waitTime, then acts on methodType. An unmatched string only waits.
      /// </summary>
-     System.Collections.IEnumerator WaitFor2Seconds(string methodType, float waitTime)
+     System.Collections.IEnumerator ActAfterDelay(string methodType, float waitTime)
      {
          yield return new WaitForSeconds(waitTime);
          if (methodType.Equals("goToHome"))
