@@ -35,7 +35,7 @@ public class LoadsAds : MonoBehaviour
     /// Static so the startup ad runs once per app session, not again each time a scene with this
     /// component starts.
     /// </summary>
-    static bool firstAdCounter = false;
+    static bool firstAdScheduled = false;
 
     bool isLoadedFaceBook, isLoadedAirpush, isLoadedStartApp,isLoadedChartboost;
 
@@ -69,9 +69,9 @@ public class LoadsAds : MonoBehaviour
         LoadsAds_INI();     
         // Only the first Start in a session caches Chartboost and schedules the startup ad; later
         // instances just initialise StartApp.
-        if(!firstAdCounter)
+        if(!firstAdScheduled)
         {
-            firstAdCounter = true;
+            firstAdScheduled = true;
             LoadChartBoost();
             StartCoroutine(WaitToShowChartBoost());
         }          
@@ -193,7 +193,7 @@ public class LoadsAds : MonoBehaviour
     /// <summary>
     /// Airpush
     /// </summary>
-    string aiprushKey = "YOUR_AIRPUSH_API_KEY";
+    string airpushKey = "YOUR_AIRPUSH_API_KEY";
     string airpushID = "YOUR_AIRPUSH_APP_ID";
     public void LoadAirpush()
     {
@@ -202,7 +202,7 @@ public class LoadsAds : MonoBehaviour
             m_AirScript = new AirPushAdHelper();
         }
 
-        m_AirScript.SetConfig(airpushID, aiprushKey, "0", true, true);
+        m_AirScript.SetConfig(airpushID, airpushKey, "0", true, true);
       
         //for Smart wall
         Show("Load Airpush Function Called");

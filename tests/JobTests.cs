@@ -296,8 +296,8 @@ public class JobTests
     [Fact]
     public void TheFirstStartOfARunShowsAnAdOnceAfterWaitingForChartboost()
     {
-        FieldInfo firstAdCounter = typeof(LoadsAds).GetField("firstAdCounter", BindingFlags.Static | BindingFlags.NonPublic);
-        firstAdCounter.SetValue(null, false);
+        FieldInfo firstAdScheduled = typeof(LoadsAds).GetField("firstAdScheduled", BindingFlags.Static | BindingFlags.NonPublic);
+        firstAdScheduled.SetValue(null, false);
         Chartboost.fill = true;
         Open("Main Menu");
         Assert.True(Saw("StartApp init") && Saw("Chartboost interstitial Default: cached"));
@@ -306,7 +306,7 @@ public class JobTests
         Player.Run(0.2f);
         Assert.True(Saw("Chartboost interstitial Default: shown"));
 
-        firstAdCounter.SetValue(null, false);
+        firstAdScheduled.SetValue(null, false);
         Chartboost.fill = false;
         Open("Main Menu");
         Player.Run(24.9f);
