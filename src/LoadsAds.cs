@@ -234,9 +234,8 @@ public class LoadsAds : MonoBehaviour
     public void LoadFaceBook(PlacementTypes plc)
     {
         Show("LoadFaceBook called");
-        string id = string.Empty;
         // placement ID string
-        id = faceBookPlc_start;
+        string id = faceBookPlc_start;
         if (plc == PlacementTypes.start)
         {
             id = faceBookPlc_start;
