@@ -38,10 +38,10 @@ public class Monotization : MonoBehaviour {
     /// <summary>
     /// btns
     /// </summary>
-    public void LoadAdButtons(string any)
+    public void LoadAdButtons(string buttonKey)
     {
         // Button keys must match these strings exactly; unknown keys do nothing.
-        switch (any)
+        switch (buttonKey)
         {
             case "loadFb":              
                 // Calls LoadFaceBook directly, skipping LoadAd's exception catch.
@@ -60,9 +60,9 @@ public class Monotization : MonoBehaviour {
                 break;
         }
     }
-    public void ShowAdButton(string any)
+    public void ShowAdButton(string buttonKey)
     {
-        switch (any)
+        switch (buttonKey)
         {
             case "showFb":              
                 GameObject.Find("Main Camera").SendMessage("ShowFaceBook");
