@@ -44,16 +44,14 @@ namespace AudienceNetwork
         /// <summary>
         /// Shows a loaded ad once.
         /// </summary>
-        public bool Show()
+        public void Show()
         {
             Player.Print("Facebook interstitial " + placementId + (loaded ? ": shown" : ": no ad to show"));
-            if (!loaded)
+            if (loaded)
             {
-                return false;
+                loaded = false;
+                InterstitialAdWillLogImpression?.Invoke();
             }
-            loaded = false;
-            InterstitialAdWillLogImpression?.Invoke();
-            return true;
         }
 
         /// <summary>

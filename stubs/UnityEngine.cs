@@ -345,8 +345,8 @@ namespace UnityEngine
     public class AudioClip
     {
         internal float[] data;
-        public int frequency;
-        public int samples => data.Length;
+        internal int frequency;
+        internal int samples => data.Length;
     }
 
     public enum FFTWindow
@@ -359,21 +359,21 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float pitch = 1;
-        public bool isPlaying { get; private set; }
+        bool playing;
         float playedAt;
 
         public void Play()
         {
-            isPlaying = true;
+            playing = true;
             playedAt = Time.time;
             Print("play" + (pitch != 1 ? " at pitch " + pitch : ""));
         }
 
         public void Stop()
         {
-            if (isPlaying)
+            if (playing)
             {
-                isPlaying = false;
+                playing = false;
                 Print("stop");
             }
         }
@@ -384,7 +384,7 @@ namespace UnityEngine
         /// </summary>
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
         {
-            if (!isPlaying || clip == null)
+            if (!playing || clip == null)
             {
                 Array.Clear(samples);
                 return;
